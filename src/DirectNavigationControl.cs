@@ -67,6 +67,7 @@ namespace Vector.BufferNavigator
       // Adjust tabstop behaviour
       this.mTBGoToTimestamp.GotFocus += mTBGoToTimestamp_GotFocus;
       this.mTBGoToTimestampS.GotFocus += mTBGoToTimestampS_GotFocus;
+      this.mTBTimeRange.GotFocus += mTBTimeRange_GotFocus;
 
       // Now based on the passed flags, disable stuff
       this.SuspendLayout();

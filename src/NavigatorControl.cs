@@ -544,9 +544,9 @@ namespace Vector.BufferNavigator
     {
       // The thickness is forced to the system scrollbar size, whatever bounds are requested.
       if(Orientation == Orientation.Vertical)
-        base.SetBoundsCore(x, y, width, SystemInformation.HorizontalScrollBarHeight, specified);
-      else
         base.SetBoundsCore(x, y, SystemInformation.VerticalScrollBarWidth, height, specified);
+      else
+        base.SetBoundsCore(x, y, width, SystemInformation.HorizontalScrollBarHeight, specified);
     }
 
     protected override void OnSizeChanged(EventArgs e)
@@ -672,6 +672,7 @@ namespace Vector.BufferNavigator
       if(mNavigationMode == NavigationMode.eAccelerated)
       {
         UpdateNavigationCursor(e.Location);
+        mMouseNavigationOutOfWorkingArea = !IsLocationWithinWorkingArea(e.Location);
       }
       else
         if(mNavigationMode == NavigationMode.eMouseThumb)
@@ -731,7 +732,7 @@ namespace Vector.BufferNavigator
       set
       {
         // Clamped to 0..MainBufferRangeNS so the thumb can never be longer than the client area.
-        mViewBufferRangeNS = Helper.MinMax<long>(0, value, MainBufferRangeNS);
+        mViewBufferRangeNS = Helper.MinMax(0, value, MainBufferRangeNS);
       }
     }
     /// <summary>
@@ -769,7 +770,7 @@ namespace Vector.BufferNavigator
     {
       get { return mThumbPosition; }
       // Clamped to 0..TrackLength so the thumb always stays fully inside the control.
-      set { mThumbPosition = Helper.MinMax<int>(0, value, TrackLength); }
+      set { mThumbPosition = Helper.MinMax(0, value, TrackLength); }
     }
 
     /// <summary>
@@ -892,9 +893,9 @@ namespace Vector.BufferNavigator
         return false;
 
       if(mOrientation == Orientation.Vertical)
-        return Math.Abs(location.Y) < (screen.WorkingArea.Height / 15);
-      else
         return Math.Abs(location.X) < (screen.WorkingArea.Width / 15);
+      else
+        return Math.Abs(location.Y) < (screen.WorkingArea.Height / 15);
     }
 
     private bool StartBufferNavigation(NavigationMode navigationMode, Point mouseLocation)
@@ -945,6 +946,7 @@ namespace Vector.BufferNavigator
             mMouseNavigationMovePos = ThumbPosition + ThumbLength / 2;
             NavigationTargetNS = ClientPosition2TimeNS(mMouseNavigationMovePos);
           }
+          mMouseNavigationOutOfWorkingArea = false;
           StartAcceleratedNavigation();
         }
         else
@@ -1559,7 +1561,7 @@ namespace Vector.BufferNavigator
       // 
       // mBtStopReload
       // 
-      this.mBtStopReload.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      this.mBtStopReload.Anchor = AnchorStyles.Top | AnchorStyles.Left;
       this.mBtStopReload.FlatAppearance.BorderSize = 0;
       this.mBtStopReload.FlatStyle = FlatStyle.Flat;
       this.mBtStopReload.Image = Vector.BufferNavigator.Properties.Resources.Stop_Button;

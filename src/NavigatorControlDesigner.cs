@@ -29,7 +29,7 @@ namespace Vector.BufferNavigator
 				// Assumes the designed control is a NavigatorControl; any other type gives a null
 				// reference here.
 				NavigatorControl navigator = this.Control as NavigatorControl;
-				if (navigator.Orientation == NavigatorOrientation.Horizontal)
+				if (navigator.Orientation == Orientation.Horizontal)
 				{
 					return (SelectionRules.Moveable | SelectionRules.LeftSizeable | SelectionRules.RightSizeable);
 				}
