@@ -49,6 +49,19 @@ namespace Vector.BufferNavigator.Tests
       return (int)(Length * ((double)timeNS / (60 * Second)));
     }
 
+    internal int ThumbLength
+    {
+      get { return Orientation == Orientation.Vertical ? SystemInformation.VerticalScrollBarThumbHeight : SystemInformation.HorizontalScrollBarThumbWidth; }
+    }
+
+    /// <summary>
+    /// Where Gradient draws its fixed-size thumb: the newest view time, 20 s, over the track.
+    /// </summary>
+    internal int GradientThumbStart
+    {
+      get { return (Length - ThumbLength) / 3; }
+    }
+
     internal NavigationResultArgs Last
     {
       get { return Results[Results.Count - 1]; }
@@ -100,6 +113,7 @@ namespace Vector.BufferNavigator.Tests
         try { body(); }
         catch (Exception e) { failure = e; }
       });
+      thread.IsBackground = true;
       thread.SetApartmentState(ApartmentState.STA);
       thread.Start();
       Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "the UI thread hangs");

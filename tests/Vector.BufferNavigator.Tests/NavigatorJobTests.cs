@@ -52,8 +52,7 @@ namespace Vector.BufferNavigator.Tests
 
         nav.DisplayMainBufferOldestTimestamp = false;
         Bitmap plain = Render(nav);
-        int thumbLength = orientation == Orientation.Vertical ? SystemInformation.VerticalScrollBarThumbHeight : SystemInformation.HorizontalScrollBarThumbWidth;
-        int thumb = style == NavigatorStyle.Gradient ? (nav.Length - thumbLength) / 3 + thumbLength / 2 : nav.PositionOf(15 * Second);
+        int thumb = style == NavigatorStyle.Gradient ? nav.GradientThumbStart + nav.ThumbLength / 2 : nav.PositionOf(15 * Second);
         int track = nav.PositionOf(50 * Second);
         int across = (orientation == Orientation.Vertical ? nav.Width : nav.Height) / 2;
         Func<int, Color> pixel = along => orientation == Orientation.Vertical ? plain.GetPixel(across, along) : plain.GetPixel(along, across);
@@ -198,6 +197,7 @@ namespace Vector.BufferNavigator.Tests
           nav.BeginInvoke(new Action(nav.Form.Close));
         }
       });
+      driver.IsBackground = true;
       driver.Start();
       Application.Run(nav.Form);
     }
@@ -241,7 +241,7 @@ namespace Vector.BufferNavigator.Tests
         Assert.True(query(nav.Length - 2).Cancel);
 
         nav.NavigatorStyle = NavigatorStyle.Gradient;
-        ViewBufferToolTipEventArgs gradient = query((nav.Length - SystemInformation.VerticalScrollBarThumbHeight) / 3 + 2);
+        ViewBufferToolTipEventArgs gradient = query(nav.GradientThumbStart + 2);
         Assert.Equal("", gradient.OldestValue);
         Assert.Equal("0:00:00:20", gradient.NewestValue);
 

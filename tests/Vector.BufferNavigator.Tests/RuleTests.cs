@@ -130,7 +130,7 @@ namespace Vector.BufferNavigator.Tests
     {
       Ui.With(NavigatorStyle.Gradient, nav =>
       {
-        int thumb = (nav.Length - SystemInformation.VerticalScrollBarThumbHeight) / 3 + 2;
+        int thumb = nav.GradientThumbStart + 2;
         nav.Drag(thumb, thumb + 60);
         Assert.Equal(NavigationOption.MoveToTimestamp, nav.Last.Option);
         Assert.True(nav.Last.TargetTimeNS > 20 * Second);
