@@ -63,6 +63,19 @@ namespace Vector.BufferNavigator
     }
 
     /// <summary>
+    /// Under Mono the open drop-down gets every key first and would move Tab to its items, so Tab and
+    /// Shift+Tab go on to the content's next (or previous) tab stop instead.
+    /// </summary>
+    protected override bool ProcessDialogKey(Keys keyData)
+    {
+      ContainerControl content = Content as ContainerControl;
+      if(content == null || (keyData != Keys.Tab && keyData != (Keys.Tab | Keys.Shift)))
+        return base.ProcessDialogKey(keyData);
+      content.SelectNextControl(content.ActiveControl, keyData == Keys.Tab, true, true, true);
+      return true;
+    }
+
+    /// <summary>
     /// Under Mono the open drop-down takes the keyboard and drops key-up messages, so those meant
     /// for the content are handed to their control here; its KeyUp handlers confirm with Enter.
     /// </summary>

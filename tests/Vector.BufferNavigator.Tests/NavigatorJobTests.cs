@@ -170,8 +170,8 @@ namespace Vector.BufferNavigator.Tests
 
     /// <summary>
     /// Types into the popup with xdotool while the application's own message loop runs, so the keys
-    /// take the way of typed ones. Each entry opens the popup, focuses a box (null: the seconds box
-    /// that opening focuses), runs its xdotool commands and presses Return.
+    /// take the way of typed ones. Each entry opens the popup (the seconds box has the focus), runs
+    /// its xdotool commands and presses Return.
     /// </summary>
     private static void TypeInPopup(HostedNavigator nav, params string[][] entries)
     {
@@ -181,13 +181,8 @@ namespace Vector.BufferNavigator.Tests
         {
           foreach (string[] entry in entries)
           {
-            nav.Invoke(new Action(() =>
-            {
-              nav.Up(MouseButtons.Right, 100);
-              if (entry[0] != null)
-                Ui.Find<Control>(nav.Popup.Content, entry[0]).Focus();
-            }));
-            foreach (string command in entry.Skip(1).Concat(new[] { "key Return" }))
+            nav.Invoke(new Action(() => nav.Up(MouseButtons.Right, 100)));
+            foreach (string command in entry.Concat(new[] { "key Return" }))
               Process.Start(new ProcessStartInfo("xdotool", command) { UseShellExecute = false }).WaitForExit();
             Thread.Sleep(300);
           }
@@ -208,9 +203,9 @@ namespace Vector.BufferNavigator.Tests
       Ui.With(NavigatorStyle.PlainThumbNavigation, nav =>
       {
         TypeInPopup(nav,
-          new[] { null, "type -- -12.5" },
-          new[] { "mTBGoToTimestamp", "type 0:00:01:05.250" },
-          new[] { "mTBTimeRange", "key End BackSpace BackSpace", "type 2.5" });
+          new[] { "type -- -12.5" },
+          new[] { "key Tab", "type 0:00:01:05.250" },
+          new[] { "key shift+Tab shift+Tab shift+Tab", "key End BackSpace BackSpace", "type 2.5" });
         Assert.Equal(3, nav.Results.Count);
         Assert.Equal(NavigationOption.MoveToTimestamp, nav.Results[0].Option);
         Assert.Equal(125 * Second / 10, nav.Results[0].TargetTimeNS);
