@@ -94,6 +94,7 @@ namespace Vector.BufferNavigator
 			if (QueryToolTipValues == null)
 			{
 				// data insufficient cancel
+				e.Cancel = true;
 				return;
 			}
 
