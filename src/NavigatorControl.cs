@@ -220,10 +220,10 @@ namespace Vector.BufferNavigator
     /// </summary>
     private void DisposeResources()
     {
-      foreach(LinearGradientBrush other in mVerticalBrushes.Values)
-        other.Dispose();
-      foreach(LinearGradientBrush other in mHorizontalBrushes.Values)
-        other.Dispose();
+      foreach(LinearGradientBrush brush in mVerticalBrushes.Values)
+        brush.Dispose();
+      foreach(LinearGradientBrush brush in mHorizontalBrushes.Values)
+        brush.Dispose();
       // The cursors were made from resource streams and are disposed here along with the cache.
       foreach(NavigationAccelerationStep nas in mNavigationAccelerationSteps.Values)
         nas.mNavigationCursor.Dispose();
@@ -874,10 +874,10 @@ namespace Vector.BufferNavigator
       // 1/10. Example: a 10 s range gives 1 ms, 10 ms, 100 ms and 1 s per tick. Ranges below 10000
       // ns give a zero step at the first level.
       long fullTimeRangeLength = MainBufferRangeNS;
-      mNavigationAccelerationSteps[NavigationAcceleration.eForward1].mNavigationStepNS = fullTimeRangeLength / (10000);
-      mNavigationAccelerationSteps[NavigationAcceleration.eForward2].mNavigationStepNS = (fullTimeRangeLength / (1000));
-      mNavigationAccelerationSteps[NavigationAcceleration.eForward3].mNavigationStepNS = (fullTimeRangeLength / (100));
-      mNavigationAccelerationSteps[NavigationAcceleration.eForward4].mNavigationStepNS = (fullTimeRangeLength / (10));
+      mNavigationAccelerationSteps[NavigationAcceleration.eForward1].mNavigationStepNS = fullTimeRangeLength / 10000;
+      mNavigationAccelerationSteps[NavigationAcceleration.eForward2].mNavigationStepNS = fullTimeRangeLength / 1000;
+      mNavigationAccelerationSteps[NavigationAcceleration.eForward3].mNavigationStepNS = fullTimeRangeLength / 100;
+      mNavigationAccelerationSteps[NavigationAcceleration.eForward4].mNavigationStepNS = fullTimeRangeLength / 10;
 
       // Back steps mirror the forward steps with a negated sign.
       mNavigationAccelerationSteps[NavigationAcceleration.eBack1].mNavigationStepNS = -mNavigationAccelerationSteps[NavigationAcceleration.eForward1].mNavigationStepNS;
@@ -978,9 +978,9 @@ namespace Vector.BufferNavigator
       NavigationResultArgs navArgs = null;
       if(mNavigationMode == NavigationMode.ePopup)
       {
-        DirectNavigationControl dironlyUC = mDirectNavigatorPopup.Content as DirectNavigationControl;
+        DirectNavigationControl directCtrl = mDirectNavigatorPopup.Content as DirectNavigationControl;
         // If the popup content is not a DirectNavigationControl, an empty result is sent.
-        navArgs = dironlyUC == null ? new NavigationResultArgs() : new NavigationResultArgs(dironlyUC.Action, dironlyUC.UserDefinedTime, dironlyUC.TimeRange);
+        navArgs = directCtrl == null ? new NavigationResultArgs() : new NavigationResultArgs(directCtrl.Action, directCtrl.UserDefinedTime, directCtrl.TimeRange);
       }
       else
         if(mNavigationMode == NavigationMode.eAccelerated)
@@ -999,7 +999,7 @@ namespace Vector.BufferNavigator
           if(mNavigationMode == NavigationMode.eMouseThumb)
           {
             int distance = mMouseNavigationMovePos - mMouseNavigationStartPos;
-            bool horizontalThumbDragWithoutDelta = false;
+            bool thumbDragWithoutDelta = false;
             if(mNavigatorStyle == NavigatorStyle.Gradient)
             {
               ThumbPosition += distance;
@@ -1012,7 +1012,7 @@ namespace Vector.BufferNavigator
                 // A thumb click without movement reports an empty result, so no navigation is
                 // requested and the view stays unchanged.
                 if(distance == 0)
-                  horizontalThumbDragWithoutDelta = true;
+                  thumbDragWithoutDelta = true;
                 else
                 {
                   ThumbPosition += distance;
@@ -1031,7 +1031,7 @@ namespace Vector.BufferNavigator
               }
             // Releasing the mouse outside the working-area band, or a click without movement,
             // sends an empty result, which cancels the drag.
-            navArgs = mMouseNavigationOutOfWorkingArea || horizontalThumbDragWithoutDelta ? new NavigationResultArgs() : new NavigationResultArgs(NavigationTargetNS);
+            navArgs = mMouseNavigationOutOfWorkingArea || thumbDragWithoutDelta ? new NavigationResultArgs() : new NavigationResultArgs(NavigationTargetNS);
           }
           else
             if(mNavigationMode == NavigationMode.eMouseBottomTrack)
@@ -1067,29 +1067,28 @@ namespace Vector.BufferNavigator
     /// </summary>
     private void ShowPopupNavigator()
     {
-      bool absoluteTimeVisible = false;
-      bool relativeTimeVisible = false;
-      bool offsetTimeVisible = false;
+      bool shiftPanelVisible = false;
+      bool reloadPanelVisible = false;
+      bool rangePanelVisible = false;
 
       if(mNavigatorStyle == NavigatorStyle.Plain)
       {
-        absoluteTimeVisible = true;
-        relativeTimeVisible = true;
+        shiftPanelVisible = true;
+        reloadPanelVisible = true;
       }
       else
         if(mNavigatorStyle == NavigatorStyle.PlainThumbNavigation)
         {
-          absoluteTimeVisible = true;
-          offsetTimeVisible = true;
+          shiftPanelVisible = true;
+          rangePanelVisible = true;
         }
-      //Only thumb navigation
-      bool evenOddVisible = true;
-      // In PlainThumbNavigation the even/odd options appear only when a thumb is drawn, that is,
+      bool moveAllowed = true;
+      // In PlainThumbNavigation the move options are enabled only when a thumb is drawn, that is,
       // when the view is smaller than the main buffer.
       if(mNavigatorStyle == NavigatorStyle.PlainThumbNavigation)
-        evenOddVisible = IsThumbRequired;
+        moveAllowed = IsThumbRequired;
 
-      DirectNavigationControl directCtrl = new DirectNavigationControl(absoluteTimeVisible, relativeTimeVisible, offsetTimeVisible, evenOddVisible);
+      DirectNavigationControl directCtrl = new DirectNavigationControl(shiftPanelVisible, reloadPanelVisible, rangePanelVisible, moveAllowed);
       directCtrl.DecimalPlaces = DecimalPlaces;
       directCtrl.NegativeNavigationTimePossible = mNegativeNavigationTimePossible;
       directCtrl.TimeRange = mViewBufferNewest_TimeStampNS - mViewBufferOldest_TimeStampNS;
@@ -1459,7 +1458,7 @@ namespace Vector.BufferNavigator
         else if(mNavigatorStyle == NavigatorStyle.PlainThumbNavigation)
         {
           int distance = mMouseNavigationMovePos - mMouseNavigationStartPos;
-          int newValue = (Helper.MinMax(0, ThumbPosition + distance, TrackLength));
+          int newValue = Helper.MinMax(0, ThumbPosition + distance, TrackLength);
           // At the track end the target is pinned so that the view ends exactly at the newest
           // timestamp; pixel rounding would otherwise leave the view short of the buffer end.
           if(newValue == TrackLength)
