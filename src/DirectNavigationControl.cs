@@ -297,7 +297,7 @@ namespace Vector.BufferNavigator
       if (string.IsNullOrEmpty(userInput) == false)
       {
         // The value is converted to ns and clamped. An out-of-range value flags this box.
-        this.mTimeRangeNS = ValidateAndSetTimeS(Convert.ToDouble(userInput, System.Globalization.CultureInfo.InvariantCulture), mTBTimeRange);
+        this.mTimeRangeNS = ValidateAndSetTimeS(Convert.ToDouble(userInput, CultureInfo.InvariantCulture), mTBTimeRange);
       }
     }
 
@@ -368,7 +368,7 @@ namespace Vector.BufferNavigator
           this.mUserDefinedTimestampNS = ValidateAndSetTimeMS(timestampMS, this.mTBGoToTimestamp);
 
           // Update mTBGoToTimestampS
-          UpdateTBGoToTimstampS();
+          UpdateTBGoToTimestampS();
         }
       }
     }
@@ -397,17 +397,17 @@ namespace Vector.BufferNavigator
       // afterwards, or manual edits would be ignored too.
       this.mProgramaticValueUpdate = true;
       // Shown in seconds. For example, 2,500,000,000 ns displays as 2.5.
-      mTBTimeRange.EditValue = ((double)this.mTimeRangeNS / Math.Pow(10, 9)).ToString(CultureInfo.InvariantCulture);
+      mTBTimeRange.EditValue = (this.mTimeRangeNS / Math.Pow(10, 9)).ToString(CultureInfo.InvariantCulture);
       this.mProgramaticValueUpdate = false;
     }
 
     /// <summary>
     /// Display the current timestamp in the GUI
     /// </summary>
-    private void UpdateTBGoToTimstampS()
+    private void UpdateTBGoToTimestampS()
     {
       this.mProgramaticValueUpdate = true;
-      mTBGoToTimestampS.EditValue = ((double)this.mUserDefinedTimestampNS / Math.Pow(10, 9)).ToString(CultureInfo.InvariantCulture);
+      mTBGoToTimestampS.EditValue = (this.mUserDefinedTimestampNS / Math.Pow(10, 9)).ToString(CultureInfo.InvariantCulture);
       this.mProgramaticValueUpdate = false;
     }
 
@@ -458,13 +458,13 @@ namespace Vector.BufferNavigator
       String errorMessage = String.Empty;
 
       // Check cross over
-      if (timeNS <= (double)long.MinValue)
+      if (timeNS <= long.MinValue)
       {
         returnValue = long.MinValue;
         errorMessage = ResourcesNavigationPopup.NavigationTimeRangeMin;
         errorOccured = true;
       }
-      else if (timeNS >= (double)long.MaxValue)
+      else if (timeNS >= long.MaxValue)
       {
         returnValue = long.MaxValue;
         errorMessage = ResourcesNavigationPopup.NavigationTimeRangeMax;
