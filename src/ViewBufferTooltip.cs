@@ -47,8 +47,8 @@ namespace Vector.BufferNavigator
 			mTextPosX = Properties.Resources.ArrowDown.Width + cxSpace;
 			mTextPosY = Properties.Resources.ArrowDown.Height + cYBorderDistance + cySpace;
 
-			mTopIconRect = new Rectangle(new Point(cYBorderDistance, cYBorderDistance), Properties.Resources.ArrowUp.Size);
-			mBottomIconRect = new Rectangle(new Point(cYBorderDistance, mTextPosY), Properties.Resources.ArrowUp.Size);
+			mTopIconRect = new Rectangle(new Point(cXBorderDistance, cYBorderDistance), Properties.Resources.ArrowUp.Size);
+			mBottomIconRect = new Rectangle(new Point(cXBorderDistance, mTextPosY), Properties.Resources.ArrowUp.Size);
 
 			// Init Tooltip Renderer
 			InitTooltipRenderer();
@@ -186,15 +186,15 @@ namespace Vector.BufferNavigator
 
 			if (String.IsNullOrEmpty(mOldestValue))
 			{
-				e.Graphics.DrawImage(Properties.Resources.ArrowUp, cYBorderDistance, cYBorderDistance);
-				e.Graphics.DrawString(mNewestValue, e.Font, SystemBrushes.InfoText, mTextPosX, cXBorderDistance);
+				e.Graphics.DrawImage(Properties.Resources.ArrowUp, cXBorderDistance, cYBorderDistance);
+				e.Graphics.DrawString(mNewestValue, e.Font, SystemBrushes.InfoText, mTextPosX, cYBorderDistance);
 			}
 			else
 			{
-				e.Graphics.DrawImage(Properties.Resources.ArrowDown, cYBorderDistance, cYBorderDistance);
-				e.Graphics.DrawImage(Properties.Resources.ArrowUp, cYBorderDistance, mTextPosY);
+				e.Graphics.DrawImage(Properties.Resources.ArrowDown, cXBorderDistance, cYBorderDistance);
+				e.Graphics.DrawImage(Properties.Resources.ArrowUp, cXBorderDistance, mTextPosY);
 
-				e.Graphics.DrawString(mOldestValue, e.Font, SystemBrushes.InfoText, mTextPosX, cXBorderDistance);
+				e.Graphics.DrawString(mOldestValue, e.Font, SystemBrushes.InfoText, mTextPosX, cYBorderDistance);
 				e.Graphics.DrawString(mNewestValue, e.Font, SystemBrushes.InfoText, mTextPosX, mTextPosY);
 			}
 		}
@@ -213,27 +213,27 @@ namespace Vector.BufferNavigator
 			TextMetrics tm = mTooltipRenderer.GetTextMetrics(e.Graphics);
 
 			// Offsets
-			Rectangle	iconNewest	 = new Rectangle(new Point(cYBorderDistance, cYBorderDistance), Properties.Resources.ArrowUp.Size);
-			Rectangle	textNewest = new Rectangle(iconNewest.Right + cxSpace,
-										iconNewest.Top, e.Bounds.Width, tm.Height);
+			Rectangle	iconTopRow	 = new Rectangle(new Point(cXBorderDistance, cYBorderDistance), Properties.Resources.ArrowUp.Size);
+			Rectangle	textTopRow = new Rectangle(iconTopRow.Right + cxSpace,
+										iconTopRow.Top, e.Bounds.Width, tm.Height);
 
-			// Draw Layout without TimeGap Element or Text is empty (Newest TTV is empty)
+			// Draw the single-row layout when the oldest value is empty
 			if (String.IsNullOrEmpty(mOldestValue))
 			{
-				mTooltipRenderer.DrawImage(e.Graphics, iconNewest, Properties.Resources.ArrowUp);
-				mTooltipRenderer.DrawText(e.Graphics, textNewest, mNewestValue, false, TextFormatFlags.Default);
+				mTooltipRenderer.DrawImage(e.Graphics, iconTopRow, Properties.Resources.ArrowUp);
+				mTooltipRenderer.DrawText(e.Graphics, textTopRow, mNewestValue, false, TextFormatFlags.Default);
 			}
 			else
 			{
 				// Other offsets
 
-				Rectangle	iconTimeGap = new Rectangle(new Point(cYBorderDistance, iconNewest.Bottom + cySpace),Properties.Resources.ArrowUp.Size);
-				Rectangle	textTimeGap = new Rectangle(iconTimeGap.Right + cxSpace,iconTimeGap.Top, e.Bounds.Width, tm.Height);
+				Rectangle	iconBottomRow = new Rectangle(new Point(cXBorderDistance, iconTopRow.Bottom + cySpace),Properties.Resources.ArrowUp.Size);
+				Rectangle	textBottomRow = new Rectangle(iconBottomRow.Right + cxSpace,iconBottomRow.Top, e.Bounds.Width, tm.Height);
 
-				mTooltipRenderer.DrawImage(e.Graphics, iconNewest, Properties.Resources.ArrowDown);
-				mTooltipRenderer.DrawImage(e.Graphics, iconTimeGap, Properties.Resources.ArrowUp);
-				mTooltipRenderer.DrawText(e.Graphics, textNewest, mOldestValue, false, TextFormatFlags.Default);
-				mTooltipRenderer.DrawText(e.Graphics, textTimeGap, mNewestValue, false, TextFormatFlags.Default);
+				mTooltipRenderer.DrawImage(e.Graphics, iconTopRow, Properties.Resources.ArrowDown);
+				mTooltipRenderer.DrawImage(e.Graphics, iconBottomRow, Properties.Resources.ArrowUp);
+				mTooltipRenderer.DrawText(e.Graphics, textTopRow, mOldestValue, false, TextFormatFlags.Default);
+				mTooltipRenderer.DrawText(e.Graphics, textBottomRow, mNewestValue, false, TextFormatFlags.Default);
 			}
 		}
 		// E N D   c o r e   m e t h o d s
