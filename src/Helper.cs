@@ -22,7 +22,7 @@ namespace Vector.BufferNavigator
     private static void TimeNS2H_M_S_MS(long timeNS, ref int days, ref int hours, ref int minutes, ref int seconds, ref int mseconds, ref bool isNegative)
     {
       // The sign is kept apart because every field below is computed from the absolute value.
-      isNegative = timeNS < 0 ? true : false;
+      isNegative = timeNS < 0;
       // Double division and then truncation toward zero drop anything under one millisecond. For
       // example, -1,500,999,999 ns gives 1500 ms, and isNegative is true.
       long timeMS = (long)Math.Abs(timeNS / Math.Pow(10, 6));
